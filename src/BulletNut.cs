@@ -16,7 +16,7 @@ public class BulletNut : MonoBehaviour
         Destroy(gameObject, 10f);
     }
 
-    private void OnCollsionEnter2D(Collider2D collision) {
+    private void OnTriggerEnter2D(Collider2D collision) {
         if (collision.gameObject.tag == "Zombies") {
             audio.Play();
 
