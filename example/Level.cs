@@ -130,7 +130,7 @@ public class Level
     }
 
     /// <summary>A zombie prefab that walks at speed, bites on its attack clip's Attack event and counts its death once.</summary>
-    public static GameObject Zombie(float hp = 200f, float speed = 0.4f)
+    public static GameObject Zombie<T>(float hp = 200f, float speed = 0.4f) where T : MonoBehaviour
     {
         GameObject zombie = Engine.Prefab("Zombie");
         zombie.tag = "Zombies";
@@ -143,10 +143,10 @@ public class Level
         zombie.AddComponent<DieCount>().enabled = false;
         zombie.AddComponent<AudioSource>();
         Animate(zombie, Clip("move"), Event(Clip("attack"), 0.5f, "Attack"), Clip("die", 1f, WrapMode.Once));
-        Zombies walker = zombie.AddComponent<Zombies>();
-        walker.speed = speed;
-        walker.Slowspeed = speed / 2f;
-        walker.attackplace = Part("attackplace", zombie, -0.3f);
+        T walker = zombie.AddComponent<T>();
+        typeof(T).GetField("speed").SetValue(walker, speed);
+        typeof(T).GetField("Slowspeed").SetValue(walker, speed / 2f);
+        typeof(T).GetField("attackplace")?.SetValue(walker, Part("attackplace", zombie, -0.3f));
         Part("生成灰", zombie, 0f, -0.3f);
         return zombie;
     }
@@ -232,7 +232,7 @@ public class Level
     public static Level Build()
     {
         GameObject pea = Bullet<Bullet>("Pea", 20f);
-        GameObject zombie = Zombie();
+        GameObject zombie = Zombie<Zombies>();
         var level = new Level { squares = Lawn() };
         level.spawner = Spawner(20f, Wave(zombie, 0, 0, 1, 0, 0), Wave(zombie, 0, 1, 1, 1, 0));
         level.flag = Flag();

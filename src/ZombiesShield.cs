@@ -114,7 +114,7 @@ public class ZombiesShield : MonoBehaviour
 			speed=0;
         }
 
-        if (target == null)
+        if (target == null && hpcontrol.GetHp() > 0)
         {
             myAnim.SetBool("move", true);
             myAnim.SetBool("attack",false);
