@@ -76,7 +76,7 @@ public class Level
         Circle(bullet, 0.1f, true);
         bullet.AddComponent<Rigidbody2D>().gravityScale = 0f;
         T script = bullet.AddComponent<T>();
-        typeof(T).GetField("bulletDamage").SetValue(script, damage);
+        typeof(T).GetField("bulletDamage")?.SetValue(script, damage);
         typeof(T).GetField("粒子")?.SetValue(script, Effect(name + " effect"));
         return bullet;
     }
