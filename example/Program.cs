@@ -11,6 +11,7 @@ public static class Program
     public static void Main()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        UnityEngine.Random.InitState(1);
         Level level = Level.Build();
         Engine.Frame();
         Console.WriteLine(Status(level));
