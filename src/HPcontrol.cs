@@ -24,7 +24,7 @@ public class HPcontrol : MonoBehaviour
     private SpriteRenderer[] sprites;
     private Color[] originalColors;
 
-    void Start()
+    void Awake()
     {
         // 保存子物体的初始材质颜色
         sprites = GetComponentsInChildren<SpriteRenderer>();

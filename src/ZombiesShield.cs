@@ -57,7 +57,7 @@ public class ZombiesShield : MonoBehaviour
 		else if(!hpcontrol.isSlowed)
 		{
 			// speed is zeroed while attacking or dead and restored from originalspeed once no
-			// target is found.
+			// target is found while alive.
 			transform.Translate(-speed*Time.deltaTime, 0f, 0f);
 			attackCooldown=originalattackCooldown;
 		}

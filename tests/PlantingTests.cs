@@ -49,6 +49,32 @@ public class PlantingTests : Game
         Assert.Equal(30, planted.currentMoney);
     }
 
+    [Fact]
+    public void SunflowerPicksItsSunsByTheirWeights()
+    {
+        GameObject prefab = Level.Sunflower();
+        Sunflower sunflower = prefab.GetComponent<Sunflower>();
+        for (int i = 0; i < 5; i++)
+        {
+            sunflower.flowersunPrefabs[i].tag = "Sun " + i;
+        }
+        for (int i = 0; i < 400; i++)
+        {
+            Spawn(prefab, 0f, 0f);
+        }
+        Engine.Run(5.02f);
+        int[] counts = new int[5];
+        for (int i = 0; i < 5; i++)
+        {
+            counts[i] = GameObject.FindGameObjectsWithTag("Sun " + i).Length;
+        }
+        Assert.Equal(400, counts[0] + counts[1] + counts[2] + counts[3] + counts[4]);
+        Assert.InRange(counts[1], 150, 210);
+        Assert.InRange(counts[0] + counts[2], 130, 190);
+        Assert.InRange(counts[3], 25, 60);
+        Assert.InRange(counts[4], 8, 32);
+    }
+
     /// <summary>A level of one Peashooter card, at Playing after the opening.</summary>
     Planted Bar(int money, float cooldown = 5f)
     {
@@ -147,8 +173,10 @@ public class PlantingTests : Game
         ToggleCooldown added = Level.Card(Level.Sunflower(), 50, 5f);
         planted.AddCard(added);
         Engine.Frame();
+        Engine.Click(card.toggle);
         Engine.Click(added.toggle);
         Assert.Equal(1, planted.selectedIndex);
+        Assert.False(card.toggle.isOn);
         planted.RemoveCard(card);
         Assert.Single(planted.toggleCooldownsList);
     }
