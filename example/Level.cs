@@ -11,7 +11,7 @@ public class Level
     public Planted planted;
     public 敌人生成 spawner;
     public FlagManager flag;
-    public Square[,] squares = new Square[5, 9];
+    public Square[,] squares;
 
     public static GameObject Effect(string name) => Engine.Prefab(name);
 

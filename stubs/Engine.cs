@@ -46,7 +46,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (int i = 0; i < Math.Round(seconds / Time.deltaTime); i++)
+            for (double frames = Math.Round(seconds / Time.deltaTime); frames > 0; frames--)
             {
                 Frame();
             }
@@ -178,7 +178,11 @@ namespace UnityEngine
             }
             if (method != null)
             {
-                Guard(() => method.Invoke(target, args) != null || true);
+                Guard(() =>
+                {
+                    method.Invoke(target, args);
+                    return true;
+                });
             }
         }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public float distance;
     }
 
     public abstract class Collider2D : Behaviour
@@ -167,7 +166,7 @@ namespace UnityEngine
                 Collider2D hit = colliders.FirstOrDefault(c => c.OverlapPoint(point));
                 if (hit != null)
                 {
-                    return new RaycastHit2D { collider = hit, distance = travelled };
+                    return new RaycastHit2D { collider = hit };
                 }
             }
             return new RaycastHit2D();
