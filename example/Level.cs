@@ -146,7 +146,7 @@ public class Level
         T walker = zombie.AddComponent<T>();
         typeof(T).GetField("speed").SetValue(walker, speed);
         typeof(T).GetField("Slowspeed").SetValue(walker, speed / 2f);
-        typeof(T).GetField("attackplace")?.SetValue(walker, Part("attackplace", zombie, -0.3f));
+        typeof(T).GetField("attackplace")?.SetValue(walker, Part("attackplace", zombie, -0.1f));
         Part("生成灰", zombie, 0f, -0.3f);
         return zombie;
     }

@@ -23,27 +23,34 @@ public static class Program
             {
                 continue;
             }
-            switch (words[0])
+            try
             {
-                case "card":
-                    Engine.Click(level.planted.toggleCooldownsList[int.Parse(words[1]) - 1].toggle);
-                    Engine.Frame();
-                    break;
-                case "click":
-                    Engine.MoveMouse(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
-                    Engine.Press(0);
-                    Engine.Frame();
-                    break;
-                case "cancel":
-                    Engine.Press(1);
-                    Engine.Frame();
-                    break;
-                case "wait":
-                    Engine.Run(float.Parse(words[1]));
-                    break;
-                default:
-                    Console.WriteLine($"unknown input: {line}");
-                    continue;
+                switch (words[0])
+                {
+                    case "card":
+                        Engine.Click(level.planted.toggleCooldownsList[int.Parse(words[1]) - 1].toggle);
+                        Engine.Frame();
+                        break;
+                    case "click":
+                        Engine.MoveMouse(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+                        Engine.Press(0);
+                        Engine.Frame();
+                        break;
+                    case "cancel":
+                        Engine.Press(1);
+                        Engine.Frame();
+                        break;
+                    case "wait":
+                        Engine.Run(float.Parse(words[1]));
+                        break;
+                    default:
+                        throw new FormatException();
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException)
+            {
+                Console.WriteLine($"unknown input: {line}");
+                continue;
             }
             Console.WriteLine($"> {line.Trim()}");
             Console.WriteLine(Status(level));

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Animator and the clip data the host gives it: the current clip is picked
 // by Play, SetTrigger and SetBool; its events are sent as its time passes them and its stepped curves
-// set a child's m_IsActive or a bool or float field each frame.
+// set a child's m_IsActive or a bool or float field each frame. A Once clip that has ended holds while
+// its own bool is on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,6 +115,10 @@ namespace UnityEngine
             }
             current ??= Clips[0];
             AnimationClip clip = current;
+            if (clip.wrapMode == WrapMode.Once && clipTime >= clip.length)
+            {
+                return;
+            }
             float from = clipTime, to = clipTime + Time.deltaTime;
             bool ended = to >= clip.length;
             if (clip.wrapMode == WrapMode.Loop && ended)
@@ -135,7 +140,7 @@ namespace UnityEngine
             {
                 Apply(curve.path, curve.type, curve.property, curve.curve.Evaluate(clipTime));
             }
-            if (clip.wrapMode == WrapMode.Once && ended && current == clip)
+            if (clip.wrapMode == WrapMode.Once && ended && !GetBool(clip.name))
             {
                 current = null;
                 Fallback();

@@ -174,13 +174,10 @@ namespace UnityEngine
 
         internal static void Clear() => touching.Clear();
 
-        /// <summary>Moves the simulated bodies, then sends the trigger messages of the pairs that overlap.</summary>
+        /// <summary>Finds the pairs that overlap where the bodies stand, moves the simulated bodies, then
+        /// sends the trigger messages of the pairs found.</summary>
         internal static void Step()
         {
-            foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>().Where(b => b.simulated && b.gameObject.activeInHierarchy))
-            {
-                body.Step();
-            }
             List<Collider2D> colliders = Colliders();
             var bodies = colliders.ToDictionary(c => c, c => c.Body is Rigidbody2D b && b.simulated ? b : null);
             var now = new HashSet<(Collider2D, Collider2D)>();
@@ -194,6 +191,10 @@ namespace UnityEngine
                         now.Add(a.id < b.id ? (a, b) : (b, a));
                     }
                 }
+            }
+            foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>().Where(b => b.simulated && b.gameObject.activeInHierarchy))
+            {
+                body.Step();
             }
             foreach (var pair in now.ToList())
             {

@@ -130,7 +130,7 @@ public class BombTests : Game
         mine.GetComponent<Potatomine>().粒子 = Level.Effect("Mash");
         GameObject placed = Spawn(mine, 0f, 0f), preview = Spawn(mine, 0f, 1f);
         preview.GetComponent<Potatomine>().enabled = false;
-        GameObject first = Zombie(0.3f, 0f, 1000f), second = Zombie(-0.3f, 0f, 3000f), away = Zombie(1f), onPreview = Zombie(0f, 1f);
+        GameObject first = Zombie(1f, 0f, 1000f, 1f), second = Zombie(-0.75f, 0f, 3000f), away = Zombie(-1f), onPreview = Zombie(1f, 1f, 200f, 1f);
         Engine.Run(1f);
         Assert.Equal(1000f, Hp(first));
         Engine.Run(0.04f);

@@ -26,7 +26,7 @@ public class ShooterTests : Game
         GameObject ice = Level.Bullet<BulletIce>("Ice", 20f);
         ice.GetComponent<BulletIce>().冰雕 = Level.Effect("Statue");
         GameObject[] zombies = { Zombie(2f, 1f), Zombie(2f, -1f), Zombie(2f, -2f, 520f) };
-        Spawn(burst, 1.6f, 1f).GetComponent<Rigidbody2D>().velocity = new Vector2(5f, 0f);
+        Spawn(burst, 1.62f, 1f);
         Spawn(snow, 1.6f, -1f).GetComponent<Rigidbody2D>().velocity = new Vector2(5f, 0f);
         Spawn(ice, 1.6f, -2f).GetComponent<Rigidbody2D>().velocity = new Vector2(5f, 0f);
         Engine.Frame();
@@ -165,18 +165,19 @@ public class ShooterTests : Game
         script.animator = Level.Animate(nut, Level.Clip("idle"), Level.Clip("attack"));
         nut.AddComponent<反弹坚果>();
         GameObject placed = Spawn(nut, 0f, 0f);
-        GameObject zombie = Zombie(0.5f);
-        Engine.Frame();
+        GameObject zombie = Spawn(Level.Zombie<Zombies>(200f, 1f), 1f, 0f);
+        Engine.Run(1f);
         Assert.True(placed.GetComponent<Animator>().GetBool("attack"));
+        Assert.Equal(250f, Hp(placed));
         zombie.transform.position = new Vector3(3f, 0f);
         Engine.Frame();
         Assert.True(placed.GetComponent<Animator>().GetBool("idle"));
         Assert.False(placed.GetComponent<Animator>().GetBool("attack"));
 
-        GameObject bullet = Spawn(Level.Bullet<Bullet>("Pea", 20f), 0.55f, 0f);
+        GameObject bullet = Spawn(Level.Bullet<Bullet>("Pea", 20f), 0.45f, 0f);
         bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(-5f, 2f);
         Engine.Frame();
         Assert.Equal(new Vector2(5f, 2f), bullet.GetComponent<Rigidbody2D>().velocity);
-        Assert.Equal(280f, Hp(placed));
+        Assert.Equal(230f, Hp(placed));
     }
 }

@@ -7,10 +7,10 @@ public class ZombieTests : Game
     public void ZombiesEat()
     {
         GameObject plant = Spawn(Level.Plant("Plant", 100f), 0f, 0f);
-        GameObject zombie = Spawn(Level.Zombie<Zombies>(200f, 1f), 2f, 0f);
+        GameObject zombie = Spawn(Level.Zombie<Zombies>(200f, 1f), 1.8f, 0f);
         Engine.Run(1.8f);
         float stop = zombie.transform.position.x;
-        Assert.InRange(stop, 0.7f, 0.85f);
+        Assert.InRange(stop, 0.5f, 0.65f);
         Assert.True(zombie.GetComponent<Animator>().GetBool("attack"));
         Assert.Equal(50f, Hp(plant));
         Engine.Run(1f);
@@ -21,6 +21,26 @@ public class ZombieTests : Game
         Engine.Run(0.5f);
         Assert.True(zombie.transform.position.x < stop - 0.3f);
         Assert.True(zombie.GetComponent<Animator>().GetBool("move"));
+    }
+
+    [Fact]
+    public void ZombiesKilledWhileTheyEatBiteNoMore()
+    {
+        GameObject plant = Spawn(Level.Plant("Plant", 2000f), 0f, 0f);
+        foreach (GameObject prefab in new[] { Level.Zombie<Zombies>(200f, 1f), Level.Zombie<ZombiesShield>(200f, 1f) })
+        {
+            prefab.GetComponent<HPcontrol>().dieTime = 3f;
+            GameObject zombie = Spawn(prefab, 1f, 0f);
+            Engine.Run(1f);
+            float bitten = Hp(plant);
+            Assert.True(bitten < 2000f);
+            HPcontrol hp = zombie.GetComponent<HPcontrol>();
+            hp.AddHp(200f);
+            hp.Die();
+            Engine.Run(3.1f);
+            Assert.False(zombie);
+            Assert.Equal(bitten, Hp(plant));
+        }
     }
 
     [Fact]
