@@ -130,15 +130,16 @@ namespace UnityEngine
             components.Add(component);
         }
 
-        internal static void Added(Component component)
+        /// <summary>Components new to the scene wake at once during a frame, else as the next frame begins.</summary>
+        internal static void Added(List<Component> added)
         {
             if (inFrame)
             {
-                Wake(new List<Component> { component });
+                Wake(added);
             }
             else
             {
-                pending.Add(component);
+                pending.AddRange(added);
             }
         }
 
@@ -268,15 +269,7 @@ namespace UnityEngine
                 copy.transform.position = position.Value;
                 copy.transform.rotation = rotation;
             }
-            List<Component> woken = copy.InChildren(true).ToList();
-            if (inFrame)
-            {
-                Wake(woken);
-            }
-            else
-            {
-                pending.AddRange(woken);
-            }
+            Added(copy.InChildren(true).ToList());
             return (T)map[original];
         }
 

@@ -76,7 +76,7 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, component);
-            Engine.Added(component);
+            Engine.Added(new List<Component> { component });
             return component;
         }
 
