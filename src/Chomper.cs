@@ -120,9 +120,8 @@ public class Chomper : MonoBehaviour
                 myAnim.SetBool("swallow", false);
                 myAnim.SetBool("jaw", false);
                 break;
-            // Jaw leaves "jaw" untouched, so whatever value the animator already holds for it
-            // stays.
             case State.Jaw:
+                myAnim.SetBool("jaw", true);
                 myAnim.SetBool("attack", false);
                 myAnim.SetBool("idle", false);
                 myAnim.SetBool("swallow", false);

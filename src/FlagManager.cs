@@ -68,7 +68,7 @@ public class FlagManager : MonoBehaviour
 
         // The bar fills over all zombies except the last wave and is full once that wave starts;
         // e.g. 40 total and 10 in the last wave gives 15 spawned → 0.5.
-        if (敌人生成.Instance.ZombieCurrent > 敌人生成.Instance.totalZombies - enemiesInLastWave)
+        if (敌人生成.Instance.ZombieCurrent >= 敌人生成.Instance.totalZombies - enemiesInLastWave)
         {
             SetPercent(1);
         }else if(敌人生成.Instance.ZombieCurrent <= 敌人生成.Instance.totalZombies - enemiesInLastWave)

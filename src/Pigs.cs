@@ -83,8 +83,9 @@ public class Pigs : MonoBehaviour
             }
         }
 
-        // A hit is dealt at most once per attackCooldown, while the wall stays in range.
-        if (target != null && attackCooldownTimer <= 0f)
+        // A hit is dealt at most once per attackCooldown, while the wall stays in range and the pig
+        // lives.
+        if (target != null && attackCooldownTimer <= 0f && hpcontrol.GetHp() > 0)
         {
             Attack(target);
             move = false;

@@ -31,10 +31,10 @@ public class Planted : MonoBehaviour
     
         for (int i = 0; i < toggleCooldownsList.Count; i++)
         {
-            // Copy the loop variable so each listener captures its own index rather than the final
-            // value of i.
-            int index = i;
-            toggleCooldownsList[i].toggle.onValueChanged.AddListener((isOn) => OnToggleValueChanged(index, isOn));
+            // Each listener looks its card's index up when the event fires, so it stays correct
+            // after earlier cards are removed.
+            ToggleCooldown card = toggleCooldownsList[i];
+            toggleCooldownsList[i].toggle.onValueChanged.AddListener((isOn) => OnToggleValueChanged(toggleCooldownsList.IndexOf(card), isOn));
         }
     }
 

@@ -141,6 +141,12 @@ public class Zombies : MonoBehaviour
 			}
 
         }
+        Wall wall = target.GetComponent<Wall>();
+        if (wall != null)
+        {
+            audio.Play();
+            wall.AddHp(attackDamage);
+        }
 
     }
 }

@@ -140,6 +140,12 @@ public class ZombiesShield : MonoBehaviour
 			}
 
         }
+        Wall wall = target.GetComponent<Wall>();
+        if (wall != null)
+        {
+            audio.Play();
+            wall.AddHp(attackDamage);
+        }
 
     }
 }

@@ -49,8 +49,7 @@ public class 深蓝肘击 : MonoBehaviour
 
         // 暂时清除当前的速度
         rb.velocity = Vector2.zero;
-        // ForceMode2D.Force acts over a single physics step: 5 × 0.02 gives a push of only 0.1.
-        rb.AddForce(direction * knockbackForce, ForceMode2D.Force);
+        rb.AddForce(direction * knockbackForce, ForceMode2D.Impulse);
 
         yield return new WaitForSeconds(knockbackDuration);
 

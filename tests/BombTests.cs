@@ -40,6 +40,7 @@ public class BombTests : Game
         Engine.Run(0.5f);
         Assert.True(chomper.charge);
         Assert.Equal(Chomper.State.Jaw, chomper.currentState);
+        Assert.True(placed.GetComponent<Animator>().GetBool("jaw"));
         Engine.Run(1.5f);
         Assert.True(second);
         Engine.Run(1.2f);
@@ -227,7 +228,7 @@ public class BombTests : Game
             Spawn(elbow, 0f, row * 2f);
             Engine.Run(0.1f);
             Assert.Equal(100f, Hp(zombie));
-            pushed += zombie.transform.position.x > 0.001f ? 1 : 0;
+            pushed += zombie.transform.position.x > 0.3f ? 1 : 0;
         }
         Assert.InRange(pushed, 1, 7);
     }

@@ -59,7 +59,8 @@ public class OtherTests : Game
         GameObject pig = Engine.Prefab("Pig");
         Level.Circle(pig, 0.2f, true);
         pig.AddComponent<Rigidbody2D>().isKinematic = true;
-        pig.AddComponent<HPcontrol>().Hp = 100f;
+        HPcontrol pigHp = pig.AddComponent<HPcontrol>();
+        (pigHp.Hp, pigHp.dieTime) = (100f, 3f);
         Level.Animate(Level.Part("body", pig), Level.Clip("move"), Level.Clip("attack"));
         Pigs pigs = pig.AddComponent<Pigs>();
         (pigs.speed, pigs.duration) = (1f, 0.5f);
@@ -79,7 +80,11 @@ public class OtherTests : Game
         Assert.Equal(2f / 3f, script.hpImg.fillAmount, 3);
         Engine.Run(1f);
         Assert.Equal(100f, script.Hp);
-        Engine.Run(1f);
+        flying.GetComponent<HPcontrol>().AddHp(100f);
+        Engine.Run(2f);
+        Assert.Equal(100f, script.Hp);
+        script.AddHp(100f);
+        Engine.Frame();
         Assert.False(wall);
     }
 

@@ -144,8 +144,8 @@ public class PlantingTests : Game
     [Fact]
     public void CardBar()
     {
-        Planted planted = Level.Planted(100, Level.Card(Level.Peashooter(pea), 100, 2f));
-        ToggleCooldown card = planted.toggleCooldownsList[0];
+        Planted planted = Level.Planted(100, Level.Card(Level.Peashooter(pea), 100, 2f), Level.Card(Level.Sunflower(), 50, 5f));
+        (ToggleCooldown card, ToggleCooldown second) = (planted.toggleCooldownsList[0], planted.toggleCooldownsList[1]);
         Engine.Frame();
         Assert.False(card.toggle.interactable);
         Engine.Click(card.toggle);
@@ -175,10 +175,13 @@ public class PlantingTests : Game
         Engine.Frame();
         Engine.Click(card.toggle);
         Engine.Click(added.toggle);
-        Assert.Equal(1, planted.selectedIndex);
+        Assert.Equal(2, planted.selectedIndex);
         Assert.False(card.toggle.isOn);
+        Click(0f, 0f, 1);
         planted.RemoveCard(card);
-        Assert.Single(planted.toggleCooldownsList);
+        Engine.Click(second.toggle);
+        Assert.Equal(0, planted.selectedIndex);
+        Assert.Equal(2, planted.toggleCooldownsList.Count);
     }
 
     [Fact]

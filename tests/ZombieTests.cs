@@ -44,6 +44,24 @@ public class ZombieTests : Game
     }
 
     [Fact]
+    public void ZombiesBreakWalls()
+    {
+        foreach (GameObject prefab in new[] { Level.Zombie<Zombies>(200f, 1f), Level.Zombie<ZombiesShield>(200f, 1f) })
+        {
+            GameObject wall = new GameObject("Wall", typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI), typeof(CircleCollider2D));
+            wall.tag = "wall";
+            Wall script = wall.AddComponent<Wall>();
+            (script.Hp, script.maxHp, script.hpImg, script.hpEffectImg) = (100f, 100f, wall.GetComponent<UnityEngine.UI.Image>(), wall.GetComponent<UnityEngine.UI.Image>());
+            script.hpText = wall.GetComponent<TMPro.TextMeshProUGUI>();
+            GameObject zombie = Spawn(prefab, 1f, 0f);
+            Engine.Run(2.6f);
+            Assert.False(wall);
+            Assert.True(zombie.GetComponent<Animator>().GetBool("move"));
+            Object.Destroy(zombie);
+        }
+    }
+
+    [Fact]
     public void SlowedAndDeadZombiesWalkAsTheyShould()
     {
         foreach (GameObject prefab in new[] { Level.Zombie<Zombies>(200f, 1f), Level.Zombie<ZombiesShield>(200f, 1f) })
@@ -243,6 +261,15 @@ public class ZombieTests : Game
         Assert.True(flag.旗子升起来.activeSelf);
         Assert.False(flag.旗子.activeSelf);
         Assert.Equal(3, spawner.ZombieDieNumber);
+    }
+
+    [Fact]
+    public void FlagOfASingleWaveIsFull()
+    {
+        spawner.waveDatas = new[] { Level.Wave(Level.Zombie<Zombies>(200f, 0f), 0, 1) };
+        FlagManager flag = Level.Flag();
+        Engine.Run(3f);
+        Assert.Equal(1f, flag.progress.GetComponent<UnityEngine.UI.Image>().fillAmount, 1);
     }
 
     static void Kill(GameObject zombie)
