@@ -25,6 +25,19 @@ public abstract class Game
 
     protected static float Hp(GameObject gameObject) => gameObject.GetComponent<HPcontrol>().Hp;
 
+    /// <summary>A wall at the origin with its HP text and bars.</summary>
+    protected static Wall Wall(float hp)
+    {
+        GameObject wall = new GameObject("Wall", typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI));
+        wall.tag = "wall";
+        wall.AddComponent<CircleCollider2D>().radius = 0.3f;
+        Wall script = wall.AddComponent<Wall>();
+        (script.Hp, script.maxHp, script.hpImg) = (hp, hp, wall.GetComponent<UnityEngine.UI.Image>());
+        script.hpEffectImg = new GameObject("Effect bar", typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+        script.hpText = wall.GetComponent<TMPro.TextMeshProUGUI>();
+        return script;
+    }
+
     protected static void Click(float x, float y, int button = 0)
     {
         Engine.MoveMouse(new Vector2(x, y));

@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,13 +47,8 @@ public class OtherTests : Game
     [Fact]
     public void PigsAndWalls()
     {
-        GameObject wall = new GameObject("Wall", typeof(Image), typeof(TextMeshProUGUI));
-        wall.tag = "wall";
-        wall.AddComponent<CircleCollider2D>().radius = 0.3f;
-        GameObject effect = new GameObject("Effect bar", typeof(Image));
-        Wall script = wall.AddComponent<Wall>();
-        (script.Hp, script.maxHp, script.hpImg, script.hpEffectImg) = (300f, 300f, wall.GetComponent<Image>(), effect.GetComponent<Image>());
-        script.hpText = wall.GetComponent<TextMeshProUGUI>();
+        Wall script = Wall(300f);
+        GameObject wall = script.gameObject;
 
         GameObject pig = Engine.Prefab("Pig");
         Level.Circle(pig, 0.2f, true);

@@ -48,11 +48,7 @@ public class ZombieTests : Game
     {
         foreach (GameObject prefab in new[] { Level.Zombie<Zombies>(200f, 1f), Level.Zombie<ZombiesShield>(200f, 1f) })
         {
-            GameObject wall = new GameObject("Wall", typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI), typeof(CircleCollider2D));
-            wall.tag = "wall";
-            Wall script = wall.AddComponent<Wall>();
-            (script.Hp, script.maxHp, script.hpImg, script.hpEffectImg) = (100f, 100f, wall.GetComponent<UnityEngine.UI.Image>(), wall.GetComponent<UnityEngine.UI.Image>());
-            script.hpText = wall.GetComponent<TMPro.TextMeshProUGUI>();
+            GameObject wall = Wall(100f).gameObject;
             GameObject zombie = Spawn(prefab, 1f, 0f);
             Engine.Run(2.6f);
             Assert.False(wall);
