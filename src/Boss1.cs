@@ -288,9 +288,9 @@ public class Boss1 : MonoBehaviour
             plantHp.Highlight();
             // AddHp is given the damage value as it stands, so HPcontrol has to subtract it.
             plantHp.AddHp(attackDamage);
-            if(plantHp.GetComponent<HPcontrol>().GetHp() <= 0)
+            if(plantHp.GetHp() <= 0)
             {
-                plantHp.GetComponent<HPcontrol>().Die();
+                plantHp.Die();
             }
         }
     }

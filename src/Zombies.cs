@@ -135,9 +135,9 @@ public class Zombies : MonoBehaviour
             audio.Play();
             plantHp.Highlight();
             plantHp.AddHp(attackDamage);
-			if(plantHp.GetComponent<HPcontrol>().GetHp() <= 0)
+			if(plantHp.GetHp() <= 0)
 			{
-				plantHp.GetComponent<HPcontrol>().Die();
+				plantHp.Die();
 			}
 
         }

@@ -134,9 +134,9 @@ public class ZombiesShield : MonoBehaviour
             audio.Play();
             plantHp.Highlight();
             plantHp.AddHp(attackDamage);
-			if(plantHp.GetComponent<HPcontrol>().GetHp() <= 0)
+			if(plantHp.GetHp() <= 0)
 			{
-				plantHp.GetComponent<HPcontrol>().Die();
+				plantHp.Die();
 			}
 
         }
