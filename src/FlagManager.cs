@@ -73,7 +73,7 @@ public class FlagManager : MonoBehaviour
             SetPercent(1);
         }else if(敌人生成.Instance.ZombieCurrent <= 敌人生成.Instance.totalZombies - enemiesInLastWave)
 		{
-			SetPercent(((float)敌人生成.Instance.ZombieCurrent)/(敌人生成.Instance.totalZombies - enemiesInLastWave));
+			SetPercent(敌人生成.Instance.ZombieCurrent/(敌人生成.Instance.totalZombies - enemiesInLastWave));
 		}
 
         

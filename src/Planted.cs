@@ -355,7 +355,7 @@ public class Planted : MonoBehaviour
         {
             Vector3 offset = circleCollider.offset;
             Vector3 worldOffset = obj.transform.TransformPoint(offset);
-            Vector3 moveOffset = (Vector2)targetPosition - (Vector2)worldOffset;
+            Vector3 moveOffset = targetPosition - (Vector2)worldOffset;
             obj.transform.position += moveOffset;
             targetPosition = obj.transform.position;
         }

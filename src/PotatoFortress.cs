@@ -82,7 +82,7 @@ public class PotatoFortress : MonoBehaviour
             if (validColliders.Count > 0)
             {
                 // 随机选择一个区域
-                Collider2D randomCollider = validColliders[UnityEngine.Random.Range(0, validColliders.Count)];
+                Collider2D randomCollider = validColliders[Random.Range(0, validColliders.Count)];
 
                 // 获取该区域的 Square 组件
                 Square square = randomCollider.GetComponent<Square>();

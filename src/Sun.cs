@@ -11,14 +11,12 @@ public class Sun : MonoBehaviour
     void Start()
     {
         planted = FindObjectOfType<Planted>();
-        sunManagement = GameObject.Find("Sun Management").GetComponent<Transform>();
+        sunManagement = GameObject.Find("Sun Management").transform;
         // The sun flies to the "Sun Management" object in 0.5 s. Its value is added only on
         // arrival, and then it is destroyed.
         transform.DOMove(sunManagement.position, 0.5f).OnComplete(() =>
         {
-            
-            int cash = numbers;
-            planted.currentMoney += cash;
+            planted.currentMoney += numbers;
             Destroy(gameObject); // 销毁阳光物体
         });
     }

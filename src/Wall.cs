@@ -58,7 +58,7 @@ public class Wall : MonoBehaviour
         private IEnumerator UpdateHp()
     {
         // maxHp must be nonzero.
-        hpImg.fillAmount = Hp / (float)maxHp;
+        hpImg.fillAmount = Hp / maxHp;
 
         // The trailing bar steps down by buffSpeed every 0.5 s until it drops below the main bar.
         while (hpEffectImg.fillAmount >= hpImg.fillAmount)
