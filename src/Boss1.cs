@@ -166,7 +166,7 @@ public class Boss1 : MonoBehaviour
                     transform.localScale = originalScale;
                 }
 			    // Untagged while rolling, so anything that looks for the "Zombies" tag does not
-			    // see the boss until line 174.
+			    // see the boss until the roll ends.
 			    gameObject.tag = "Untagged";
                 currentSpeed = normalSpeed * 2f; // 翻滚时速度加倍
             }

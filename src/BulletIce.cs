@@ -41,16 +41,16 @@ public class BulletIce : MonoBehaviour
                 {
                     targetPosition = childTransform.position;
                 }
-                GameObject slowEffect = Instantiate(冰雕, targetPosition, Quaternion.identity);
+                GameObject iceStatue = Instantiate(冰雕, targetPosition, Quaternion.identity);
             
-                if (slowEffect.GetComponent<SpriteRenderer>() != null)
+                if (iceStatue.GetComponent<SpriteRenderer>() != null)
                 {
                     var sortingGroup = collision.gameObject.GetComponent<UnityEngine.Rendering.SortingGroup>();
                     
                     if (sortingGroup != null)
                     {
                         // The statue draws one step behind the zombie's sorting group.
-                        slowEffect.GetComponent<SpriteRenderer>().sortingOrder = sortingGroup.sortingOrder - 1;
+                        iceStatue.GetComponent<SpriteRenderer>().sortingOrder = sortingGroup.sortingOrder - 1;
                     }
                 }
             }

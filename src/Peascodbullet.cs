@@ -19,8 +19,8 @@ public class Peascodbullet : MonoBehaviour
                 return; // 如果不是目标，直接退出
             }
             // 获取触发器的边界
-            Collider2D colliderBounds = collision.GetComponent<Collider2D>();
-            Bounds bounds = colliderBounds.bounds;
+            Collider2D targetCollider = collision.GetComponent<Collider2D>();
+            Bounds bounds = targetCollider.bounds;
 
             // 获取边界内的所有 Collider2D
             Collider2D[] boundCollider = Physics2D.OverlapCircleAll(bounds.center, 0.75f);

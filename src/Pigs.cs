@@ -107,8 +107,8 @@ public class Pigs : MonoBehaviour
     void Attack(GameObject target)
     {
         
-        Wall plantHp = target.GetComponent<Wall>();
-        if (plantHp != null)
+        Wall wall = target.GetComponent<Wall>();
+        if (wall != null)
         {
             // This coroutine only waits and has no effect on the hit, which is applied straight
             // away below.
@@ -116,7 +116,7 @@ public class Pigs : MonoBehaviour
 
             myAnim.SetBool("move", false);
             myAnim.SetBool("attack", true);
-            plantHp.AddHp(attackDamage);
+            wall.AddHp(attackDamage);
         }
     }
 

@@ -218,8 +218,8 @@ public class Planted : MonoBehaviour
 
                     audio.Play();
 
-                    Vector2 dloc1 = new Vector2(containerPosition.x, containerPosition.y - 0.3f);
-                    Instantiate(dirt, dloc1, Quaternion.identity);
+                    Vector2 dirtPosition = new Vector2(containerPosition.x, containerPosition.y - 0.3f);
+                    Instantiate(dirt, dirtPosition, Quaternion.identity);
 
                     DestroyPreviewObject();
                     DestroyHoverPreviewObject();

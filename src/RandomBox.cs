@@ -24,10 +24,10 @@ public class RandomBox : MonoBehaviour
         GameObject prefabToSpawn = prefabs[randomIndex];
 
         // 获取当前瓶子的碰撞体
-        Vector3 colliderBounds = GetComponentInParent<Collider2D>().bounds.center;
+        Vector3 colliderCenter = GetComponentInParent<Collider2D>().bounds.center;
 
         // 在碰撞体内生成预制体
-        GameObject spawnedObject = Instantiate(prefabToSpawn, colliderBounds, Quaternion.identity);
+        GameObject spawnedObject = Instantiate(prefabToSpawn, colliderCenter, Quaternion.identity);
 
         // 将生成的预制体设置为父物体的子物体
         spawnedObject.transform.SetParent(transform.parent); // 设置为父物体的子物体

@@ -28,15 +28,15 @@ public class 喷火 : MonoBehaviour
 
             if (targetTimers[other] >= damageInterval) // 如果持续时间高于目标间隔时间
             {
-                HPcontrol zombieHp = other.GetComponent<HPcontrol>();
+                HPcontrol plantHp = other.GetComponent<HPcontrol>();
 
-                if (zombieHp != null)
+                if (plantHp != null)
                 {
-                    zombieHp.AddHp(100);
-                    zombieHp.Highlight();
-                    if (zombieHp.GetHp() <= 0)
+                    plantHp.AddHp(100);
+                    plantHp.Highlight();
+                    if (plantHp.GetHp() <= 0)
                     {
-                        zombieHp.Die();
+                        plantHp.Die();
                     }
                 }
 
